@@ -1,0 +1,12 @@
+using System;
+
+namespace TorroLor.Common
+{
+    public class ContentApiFormatException : Exception
+    {
+        public ContentApiFormatException(string message)
+            : base(message)
+        {
+        }
+    }
+}
