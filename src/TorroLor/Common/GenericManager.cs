@@ -311,7 +311,7 @@ namespace TorroLor.Common
 
         private static String GetTargetCpuForJson(TargetCPU target)
         {
-            if (target == TargetCPU.Any)
+            if (target == TargetCPU.AnyCPU)
             {
                 return "any";
             }
