@@ -1,3 +1,4 @@
+using System.Reflection;
 using System.Windows.Forms;
 
 namespace Vasparittya.Helpers
@@ -16,20 +17,13 @@ namespace Vasparittya.Helpers
         }
 
         /// <summary>
-        /// The control ignores key presses, so a key pressed for a binding does not act on it.
+        /// The control ignores key presses, so a key pressed for a binding does not act on it:
+        /// a control that can't be selected never gets the keyboard focus.
         /// </summary>
         public static void DisableKeyboardInputs(Control control)
         {
-            control.PreviewKeyDown += (sender, e) => e.IsInputKey = true;
-            control.KeyDown += SuppressKey;
-            control.KeyUp += SuppressKey;
-            control.KeyPress += (sender, e) => e.Handled = true;
-        }
-
-        private static void SuppressKey(object sender, KeyEventArgs e)
-        {
-            e.Handled = true;
-            e.SuppressKeyPress = true;
+            typeof(Control).GetMethod("SetStyle", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(control, new object[] { ControlStyles.Selectable, false });
         }
     }
 }

@@ -48,7 +48,7 @@ namespace Vasparittya.UserControls
             _programButton.Click += (sender, e) => _programMenu.Show(_programButton, 0, _programButton.Height);
             _bindButton.Click += BindButton_Click;
             _deleteButton.Click += (sender, e) => DeleteRequest?.Invoke(this, EventArgs.Empty);
-            // A key pressed for a binding or a program must not click the focused button.
+            // A key pressed for a binding or a program must not click a focused button.
             foreach (Button button in new[] { _programButton, _bindButton, _deleteButton })
                 ControlHelper.DisableKeyboardInputs(button);
 
