@@ -1,0 +1,121 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Security.Cryptography;
+using TorroLor.Common;
+using TorroLor.Common.Config;
+using TorroLor.Common.Models;
+using ToolSet.ColorPicker.TorroLor.Common.Enums;
+using Xunit;
+
+namespace Vasparittya.Tests
+{
+    public class SettingsTests
+    {
+        private readonly string _folder = TestHelper.NewFolder();
+
+        [Fact]
+        public void ConfigValuesAreSavedOnEachWriteAndReadBack()
+        {
+            string file = Path.Combine(_folder, "settings.ini");
+            var config = new ConfigIni(file);
+            config.WriteString("General", "Language", "hu");
+            config.WriteInt("Window", "Width", 640);
+            config.WriteBool("Window", "Maximized", true);
+
+            var reloaded = new ConfigIni(file);
+            Assert.Equal("hu", reloaded.ReadString("General", "Language"));
+            Assert.Equal(640, reloaded.ReadInt("Window", "Width"));
+            Assert.True(reloaded.ReadBool("Window", "Maximized"));
+        }
+
+        [Fact]
+        public void ConfigReadGivesTheDefaultForAMissingKeyOrAValueThatDoesNotParse()
+        {
+            string file = Path.Combine(_folder, "settings.ini");
+            File.WriteAllLines(file, new[] { "[General]", "Count=abc", "Flag=maybe" });
+            var config = new ConfigIni(file);
+            Assert.Equal(7, config.ReadInt("General", "Count", 7));
+            Assert.True(config.ReadBool("General", "Flag", true));
+            Assert.Equal("none", config.ReadString("Other", "Language", "none"));
+        }
+
+        [Theory]
+        [InlineData(0, 0, 0, 0, VersionStatus.UpToDate)]
+        [InlineData(1, -5, 0, 0, VersionStatus.Outdated)]
+        [InlineData(0, -1, 9, 9, VersionStatus.Newer)]
+        [InlineData(0, 0, null, 5, VersionStatus.UpToDate)]
+        [InlineData(0, 0, 1, 0, VersionStatus.Outdated)]
+        [InlineData(0, 0, 0, 1, VersionStatus.Outdated)]
+        public void OnlineVersionIsComparedPartByPartIgnoringZeroBuildAndRevision(int major, int minor, int? build, int revision, VersionStatus expected)
+        {
+            Version local = GenericManager.AssemblyVersion;
+            // A null build stands for an online build number of 0.
+            var online = new Version(local.Major + major, Math.Max(0, local.Minor + minor), local.Build + build ?? 0, local.Revision + revision);
+            Assert.Equal(expected, GenericManager.CompareVersionWithLocal(online));
+        }
+
+        [Theory]
+        [InlineData(" ", true, 32, 1, 0)]
+        [InlineData("en/contents/x", false, 32, 1, 0)]
+        [InlineData("en/contents/x", true, 31, 1, 0)]
+        [InlineData("en/contents/x", true, 32, 0, 0)]
+        [InlineData("en/contents/x", true, 32, 1, -1)]
+        public void ContentFromTheServerIsRejectedWhenAPartIsMissingOrInvalid(string pageLink, bool hasFile, int md5Length, ulong size, int build)
+        {
+            var content = new ApiContent
+            {
+                PageLink = pageLink,
+                File = hasFile
+                    ? new ApiContentFile { Link = "http://x/y.zip", MD5 = new string('a', md5Length), Size = size, Version = new ApiContentVersion { Major = 1, Build = build } }
+                    : null
+            };
+            Assert.Throws<ContentApiFormatException>(() => content.Validate());
+        }
+
+        [Fact]
+        public void ContentInfoIsTheNewestReleaseOnTheContentServer()
+        {
+            string releases = Path.Combine(_folder, "vasparittya");
+            Directory.CreateDirectory(releases);
+            File.WriteAllText(Path.Combine(releases, "1.9.0.0.zip"), "older");
+            File.WriteAllText(Path.Combine(releases, "1.10.2.0.zip"), "newest");
+            string server = Path.Combine(FindRepositoryRoot(), "stubs", "content-server", "server.py");
+            IWebProxy defaultProxy = WebRequest.DefaultWebProxy;
+            using (Process process = Process.Start(new ProcessStartInfo("python3", $"\"{server}\" 0 \"{_folder}\"") { UseShellExecute = false, RedirectStandardOutput = true }))
+            {
+                try
+                {
+                    string port = process.StandardOutput.ReadLine().Split(':')[1];
+                    WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + port);
+                    var manager = new GenericManager("en", "hu") { WebContentID = "vasparittya" };
+                    manager.ChangeLanguage("en");
+
+                    ApiContent content = manager.GetContentInfo();
+
+                    Assert.Equal("en/contents/vasparittya", content.PageLink);
+                    Assert.Equal("1.10.2.0", content.File.Version.ToString());
+                    Assert.Equal(6UL, content.File.Size);
+                    using (var md5 = MD5.Create())
+                        Assert.Equal(BitConverter.ToString(md5.ComputeHash(File.ReadAllBytes(Path.Combine(releases, "1.10.2.0.zip")))).Replace("-", "").ToLower(), content.File.MD5);
+                    manager.WebContentID = "unknown";
+                    Assert.Throws<WebException>(() => manager.GetContentInfo());
+                }
+                finally
+                {
+                    WebRequest.DefaultWebProxy = defaultProxy;
+                    process.Kill();
+                }
+            }
+        }
+
+        private static string FindRepositoryRoot()
+        {
+            var folder = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(folder.FullName, "stubs")))
+                folder = folder.Parent;
+            return folder.FullName;
+        }
+    }
+}
