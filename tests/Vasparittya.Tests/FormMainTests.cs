@@ -26,10 +26,12 @@ namespace Vasparittya.Tests
         private readonly GenericManager _manager = new GenericManager("en", "hu");
         private readonly WindowsHookKeyboard _keyboard = new WindowsHookKeyboard();
         private readonly IReadOnlyList<ProgramInfo> _programs;
+        private readonly string _userLanguage;
 
         public FormMainTests()
         {
             File.Delete(SettingsFile);
+            _userLanguage = _manager.Strings.LanguageCode;
             _manager.ChangeLanguage("en");
             string folder = TestHelper.NewFolder();
             TestHelper.AddLibrary(folder, "Beep", "<program/>", 1, "a.wav");
@@ -40,7 +42,7 @@ namespace Vasparittya.Tests
         public void Dispose()
         {
             _keyboard.Dispose();
-            _manager.ChangeLanguage("en");
+            _manager.ChangeLanguage(_userLanguage);
             File.Delete(SettingsFile);
         }
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using IrrKlang;
-using TorroLor.Common;
+using TorroLor.Common.Localization;
 using Vasparittya.Helpers;
 using Vasparittya.Input;
 using Vasparittya.Input.Devices;
@@ -48,7 +48,7 @@ namespace Vasparittya.Tests
         [Fact]
         public void InputNamesComeFromTheLanguageAndTheBigRedButtonMode()
         {
-            var strings = new GenericManager("en", "hu").Strings;
+            var strings = new StringDictionary("en");
             string Name(DeviceType deviceType, int index, int button, bool bigRedButtonMode = false) =>
                 InputDeviceHelper.GetInputName(strings, new RunningProgram(new ISoundEngine(), new ProgramInfo { Files = new List<SoundFileInfo>() })
                 { DeviceType = deviceType, DeviceIndex = index, Button = button }, bigRedButtonMode);

@@ -90,11 +90,10 @@ namespace Vasparittya.Tests
                     string port = process.StandardOutput.ReadLine().Split(':')[1];
                     WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + port);
                     var manager = new GenericManager("en", "hu") { WebContentID = "vasparittya" };
-                    manager.ChangeLanguage("en");
 
                     ApiContent content = manager.GetContentInfo();
 
-                    Assert.Equal("en/contents/vasparittya", content.PageLink);
+                    Assert.Equal(manager.Strings.LanguageCode + "/contents/vasparittya", content.PageLink);
                     Assert.Equal("1.10.2.0", content.File.Version.ToString());
                     Assert.Equal(6UL, content.File.Size);
                     using (var md5 = MD5.Create())
