@@ -25,15 +25,19 @@ namespace Vasparittya.Input
         public abstract IEnumerable<ButtonEventDetails> Update();
 
         /// <summary>
-        /// Reports each button whose state differs between the two readings.
+        /// Reports each button whose state differs between the last reading and the current one,
+        /// which then becomes the last.
         /// </summary>
-        protected IEnumerable<ButtonEventDetails> GetChangedButtons(bool[] previous, bool[] current)
+        protected List<ButtonEventDetails> UpdateButtons(ref bool[] buttons, bool[] current)
         {
+            var events = new List<ButtonEventDetails>();
             for (int button = 0; button < current.Length; button++)
             {
-                if (previous[button] != current[button])
-                    yield return new ButtonEventDetails(this, button, current[button]);
+                if (buttons[button] != current[button])
+                    events.Add(new ButtonEventDetails(this, button, current[button]));
             }
+            buttons = current;
+            return events;
         }
     }
 }

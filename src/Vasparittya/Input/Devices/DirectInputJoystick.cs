@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using SharpDX.DirectInput;
 using TorroLor.Common.Localization;
 
@@ -22,12 +21,7 @@ namespace Vasparittya.Input.Devices
 
         public override DeviceType DeviceType => DeviceType.DirectInputJoystick;
 
-        public override IEnumerable<ButtonEventDetails> Update()
-        {
-            bool[] previous = _buttons;
-            _buttons = _joystick.GetCurrentState().Buttons;
-            return GetChangedButtons(previous, _buttons).ToList();
-        }
+        public override IEnumerable<ButtonEventDetails> Update() => UpdateButtons(ref _buttons, _joystick.GetCurrentState().Buttons);
 
         public static bool IsValidButton(int button) => 0 <= button && button <= 127;
 

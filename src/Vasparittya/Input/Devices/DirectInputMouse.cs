@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using SharpDX.DirectInput;
 using TorroLor.Common.Localization;
 
@@ -22,12 +21,7 @@ namespace Vasparittya.Input.Devices
 
         public override DeviceType DeviceType => DeviceType.DirectInputMouse;
 
-        public override IEnumerable<ButtonEventDetails> Update()
-        {
-            bool[] previous = _buttons;
-            _buttons = _mouse.GetCurrentState().Buttons;
-            return GetChangedButtons(previous, _buttons).ToList();
-        }
+        public override IEnumerable<ButtonEventDetails> Update() => UpdateButtons(ref _buttons, _mouse.GetCurrentState().Buttons);
 
         /// <summary>
         /// Buttons 1-7; the left button (0) works the window and can't be bound.
