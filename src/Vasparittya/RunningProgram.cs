@@ -16,8 +16,8 @@ namespace Vasparittya
         private static readonly Random Random = new Random();
 
         private readonly ISoundEngine _soundEngine;
-        // One-shot sounds, each with the volume of its file.
-        private readonly List<(ISound Sound, float Volume)> _sounds = new List<(ISound, float)>();
+        // The sounds of a one-shot program.
+        private readonly List<ISound> _sounds = new List<ISound>();
         // The sound of a continuous program; it stays paused while the program is stopped.
         private (ISound Sound, float Volume) _current;
         private bool _isOn;
@@ -42,7 +42,7 @@ namespace Vasparittya
 
         public bool IsPlaying => Program.Continuous
             ? _isOn || (_current.Sound != null && !_current.Sound.Paused && !_current.Sound.Finished)
-            : _sounds.Any(x => !x.Sound.Finished);
+            : _sounds.Any(x => !x.Finished);
 
         /// <summary>
         /// Returns true when the press starts or stops the program.
@@ -60,7 +60,7 @@ namespace Vasparittya
                 return true;
             }
 
-            _sounds.RemoveAll(x => x.Sound.Finished);
+            _sounds.RemoveAll(x => x.Finished);
             if (_sounds.Any())
             {
                 if (Program.Restart)
@@ -68,7 +68,7 @@ namespace Vasparittya
                 else if (!Program.Overlap)
                     return false;
             }
-            _sounds.Add(PlayRandomFile(1));
+            _sounds.Add(PlayRandomFile(1).Sound);
             return true;
         }
 
@@ -85,7 +85,7 @@ namespace Vasparittya
         {
             if (!Program.Continuous)
             {
-                _sounds.RemoveAll(x => x.Sound.Finished);
+                _sounds.RemoveAll(x => x.Finished);
                 return;
             }
 
@@ -146,8 +146,8 @@ namespace Vasparittya
 
         private void StopSounds()
         {
-            foreach (var sound in _sounds)
-                sound.Sound.Stop();
+            foreach (ISound sound in _sounds)
+                sound.Stop();
             _sounds.Clear();
         }
 
