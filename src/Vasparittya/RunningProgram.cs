@@ -40,10 +40,6 @@ namespace Vasparittya
         public int DeviceIndex { get; set; }
         public int Button { get; set; }
 
-        public bool IsPlaying => Program.Continuous
-            ? _isOn || (_current.Sound != null && !_current.Sound.Paused && !_current.Sound.Finished)
-            : _sounds.Any(x => !x.Finished);
-
         /// <summary>
         /// Returns true when the press starts or stops the program.
         /// </summary>

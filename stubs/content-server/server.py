@@ -4,7 +4,7 @@ Usage: python3 server.py PORT RELEASES_FOLDER
 
 It answers GET {lang}/api/v1/contents/{id}?latest&... for a content ID whose folder
 RELEASES_FOLDER/{id} holds release files named by their version (1.2.0.0.zip, say): the highest
-version, with that file's real MD5 and size, a link to it (served here too), and a page link
+version, with that file's real MD5 and size, a link to it, and a page link
 relative to the domain; 404 for an unknown ID. A request in proxy form (an absolute URL) is
 taken as well as a plain one, so the program reaches it through the http_proxy setting.
 """
@@ -33,11 +33,8 @@ class Handler(BaseHTTPRequestHandler):
         url = urlsplit(self.path)
         path = unquote(url.path)
         content = re.fullmatch(r"/([a-z]{2})/api/v1/contents/([^/]+)", path)
-        download = re.fullmatch(r"/releases/([^/]+)/([^/]+)", path)
         if content:
             self.send_content(content.group(1), content.group(2))
-        elif download and download.group(1) not in ("..", ".") and download.group(2) not in ("..", "."):
-            self.send_file(os.path.join(self.server.releases, download.group(1), download.group(2)))
         else:
             self.send_error(404)
 
@@ -59,18 +56,8 @@ class Handler(BaseHTTPRequestHandler):
                 "version": dict(zip(("major", "minor", "build", "revision"), version)),
             },
         }).encode()
-        self.send_bytes(body, "application/json")
-
-    def send_file(self, path):
-        if not os.path.isfile(path):
-            self.send_error(404)
-            return
-        with open(path, "rb") as file:
-            self.send_bytes(file.read(), "application/octet-stream")
-
-    def send_bytes(self, body, content_type):
         self.send_response(200)
-        self.send_header("Content-Type", content_type)
+        self.send_header("Content-Type", "application/json")
         self.send_header("Content-Length", str(len(body)))
         self.end_headers()
         self.wfile.write(body)

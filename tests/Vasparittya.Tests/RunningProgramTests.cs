@@ -44,7 +44,6 @@ namespace Vasparittya.Tests
             program.Press();
             Thread.Sleep(60);
             program.Update(0.06);
-            Assert.False(program.IsPlaying);
             Assert.True(program.Press());
         }
 
@@ -55,22 +54,20 @@ namespace Vasparittya.Tests
             using (var output = new TestHelper.ConsoleCapture())
             {
                 Assert.True(program.Press());
-                Assert.EndsWith("volume: 0)", output.Lines.Last());
+                Assert.Contains("volume: 0,", output.Lines.Last());
                 program.Update(0.5);
                 Thread.Sleep(60);
                 program.Update(0.1);
                 Assert.Equal(1, output.Count("irrKlang: start"));
                 program.Update(0.45);
                 Assert.Equal(2, output.Count("irrKlang: start"));
-                Assert.EndsWith("volume: 1)", output.Lines.Last());
+                Assert.Contains("volume: 1,", output.Lines.Last());
 
                 Assert.True(program.Press());
                 program.Update(0.25);
                 Assert.Equal(0, output.Count("irrKlang: pause"));
-                Assert.True(program.IsPlaying);
                 program.Update(0.3);
                 Assert.Equal(1, output.Count("irrKlang: pause"));
-                Assert.False(program.IsPlaying);
             }
         }
 
@@ -94,13 +91,16 @@ namespace Vasparittya.Tests
         public void AnalogContinuousStopsOnRelease()
         {
             RunningProgram program = Load("<program continuous='true'/>", 5);
-            Assert.True(program.Press());
-            Assert.False(program.Press());
-            program.Update(0.01);
-            Assert.True(program.IsPlaying);
-            program.Release();
-            program.Update(0.01);
-            Assert.False(program.IsPlaying);
+            using (var output = new TestHelper.ConsoleCapture())
+            {
+                Assert.True(program.Press());
+                Assert.False(program.Press());
+                program.Update(0.01);
+                Assert.Equal(0, output.Count("irrKlang: pause"));
+                program.Release();
+                program.Update(0.01);
+                Assert.Equal(1, output.Count("irrKlang: pause"));
+            }
         }
     }
 }

@@ -111,7 +111,6 @@ namespace Vasparittya.UserControls
         public void UpdateVolume(double seconds)
         {
             _runningProgram?.Update(seconds);
-            _indexLabel.BackColor = _runningProgram?.IsPlaying == true ? Color.LightGreen : SystemColors.Control;
         }
 
         /// <summary>
