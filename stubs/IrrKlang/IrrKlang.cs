@@ -1,7 +1,8 @@
 // Stand-in for irrKlang's .NET assembly (irrKlang.NET4), which no package registry here serves and
 // which needs a Windows-only native library. It plays nothing aloud: it keeps each sound's state,
 // takes a sound's length from its WAV header (a file it can't read counts as finished at once), and
-// writes one line to standard output for each sound that it starts, pauses, resumes or stops.
+// writes one line to standard output for each sound that it starts, pauses, resumes or stops, with
+// the sound's own volume and the engine's SoundVolume at that moment (the real engine multiplies them).
 // Only the members that the program calls are here, named as in irrKlang's .NET API.
 using System;
 using System.Collections.Generic;
@@ -40,7 +41,7 @@ namespace IrrKlang
 
         public ISound Play2D(string soundName, bool playLooped, bool startPaused)
         {
-            return _sources.TryGetValue(soundName, out ISoundSource source) ? new ISound(source, playLooped, startPaused) : null;
+            return _sources.TryGetValue(soundName, out ISoundSource source) ? new ISound(this, source, playLooped, startPaused) : null;
         }
 
         /// <summary>
@@ -81,13 +82,15 @@ namespace IrrKlang
 
     public class ISound
     {
+        private readonly ISoundEngine _engine;
         private readonly ISoundSource _source;
         private readonly bool _looped;
         private readonly Stopwatch _played = new Stopwatch();
         private bool _stopped;
 
-        internal ISound(ISoundSource source, bool looped, bool paused)
+        internal ISound(ISoundEngine engine, ISoundSource source, bool looped, bool paused)
         {
+            _engine = engine;
             _source = source;
             _looped = looped;
             if (!paused)
@@ -125,8 +128,8 @@ namespace IrrKlang
 
         private void Log(string action)
         {
-            Console.WriteLine("irrKlang: {0} {1} (looped: {2}, volume: {3})", action, _source.Name,
-                _looped, Volume.ToString("0.###", CultureInfo.InvariantCulture));
+            Console.WriteLine("irrKlang: {0} {1} (looped: {2}, volume: {3}, master: {4})", action, _source.Name, _looped,
+                Volume.ToString("0.###", CultureInfo.InvariantCulture), _engine.SoundVolume.ToString("0.###", CultureInfo.InvariantCulture));
         }
     }
 }

@@ -1,25 +1,26 @@
 // Stand-in for SharpDX.DirectInput 4, which no package registry here serves and which needs
 // Windows' DirectInput. Only the members that the program calls are here, named as in SharpDX.
-// It lists no attached game controller (none is here), and its Mouse reads Control.MouseButtons,
-// so the mouse over the program's windows drives it.
+// Its Mouse reads Control.MouseButtons, so the mouse over the program's windows drives it.
+// Game controllers come from files: each file in the folder named by the environment variable
+// DIRECTINPUT_JOYSTICKS is one attached joystick (in name order; none when the variable is unset or
+// the folder is missing), and its state is read from the file at each call: the 0-based numbers of
+// its pressed buttons, separated by white space. To attach one, create an empty file there before
+// the start; `echo 3 > FILE` then holds its fourth button, and `: > FILE` releases it.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace SharpDX.DirectInput
 {
     public enum DeviceClass
     {
-        All = 0,
-        Device = 1,
-        Pointer = 2,
-        Keyboard = 3,
         GameControl = 4
     }
 
     public enum DeviceEnumerationFlags
     {
-        AllDevices = 0,
         AttachedOnly = 1
     }
 
@@ -30,9 +31,25 @@ namespace SharpDX.DirectInput
 
     public class DirectInput
     {
+        // The file of each joystick that GetDevices listed.
+        internal Dictionary<Guid, string> JoystickFiles { get; } = new Dictionary<Guid, string>();
+
+        /// <summary>
+        /// Lists the files in the DIRECTINPUT_JOYSTICKS folder as game controllers.
+        /// </summary>
         public IList<DeviceInstance> GetDevices(DeviceClass deviceClass, DeviceEnumerationFlags enumerationFlags)
         {
-            return new List<DeviceInstance>();
+            string folder = Environment.GetEnvironmentVariable("DIRECTINPUT_JOYSTICKS");
+            if (string.IsNullOrEmpty(folder) || !Directory.Exists(folder))
+                return new List<DeviceInstance>();
+            var devices = new List<DeviceInstance>();
+            foreach (string file in Directory.GetFiles(folder).OrderBy(x => x, StringComparer.Ordinal))
+            {
+                var device = new DeviceInstance { InstanceGuid = Guid.NewGuid() };
+                JoystickFiles.Add(device.InstanceGuid, file);
+                devices.Add(device);
+            }
+            return devices;
         }
     }
 
@@ -47,19 +64,28 @@ namespace SharpDX.DirectInput
     }
 
     /// <summary>
-    /// No game controller is here: every button reads released.
+    /// A joystick whose pressed buttons are the numbers in its file.
     /// </summary>
     public class Joystick : IDisposable
     {
+        private readonly string _file;
+
         public Joystick(DirectInput directInput, Guid deviceGuid)
         {
+            _file = directInput.JoystickFiles[deviceGuid];
         }
 
         public void Acquire()
         {
         }
 
-        public JoystickState GetCurrentState() => new JoystickState();
+        public JoystickState GetCurrentState()
+        {
+            var state = new JoystickState();
+            foreach (string button in File.ReadAllText(_file).Split((char[])null, StringSplitOptions.RemoveEmptyEntries))
+                state.Buttons[int.Parse(button)] = true;
+            return state;
+        }
 
         public void Dispose()
         {
