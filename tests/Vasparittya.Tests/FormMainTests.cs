@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using IrrKlang;
 using SharpDX.DirectInput;
 using TorroLor.Common;
@@ -13,6 +15,7 @@ using Vasparittya.Input;
 using Vasparittya.Input.Devices;
 using Vasparittya.Models;
 using Vasparittya.UserControls;
+using Vasparittya.Utils;
 using Xunit;
 
 namespace Vasparittya.Tests
@@ -25,6 +28,8 @@ namespace Vasparittya.Tests
         private static readonly string SettingsFile = Path.Combine(Application.StartupPath, "settings.xml");
         private readonly GenericManager _manager = new GenericManager("en", "hu");
         private readonly WindowsHookKeyboard _keyboard = new WindowsHookKeyboard();
+        // Polled last in each tick, so a tick has read every other device once it counts one more poll.
+        private readonly ScriptedDevice _ticks = new ScriptedDevice(DeviceType.Undefined);
         private readonly IReadOnlyList<ProgramInfo> _programs;
         private readonly string _userLanguage;
 
@@ -46,19 +51,36 @@ namespace Vasparittya.Tests
             File.Delete(SettingsFile);
         }
 
-        private FormMain Start(params InputDevice[] otherDevices)
+        private FormMain Start(params InputDevice[] otherDevices) => Start(new ISoundEngine(), otherDevices);
+
+        private FormMain Start(ISoundEngine soundEngine, params InputDevice[] otherDevices)
         {
-            var form = new FormMain(new ISoundEngine(), new GenericManager("en", "hu"), new InputDevice[] { _keyboard }.Concat(otherDevices).ToList(), _programs);
+            var form = new FormMain(soundEngine, new GenericManager("en", "hu"), new InputDevice[] { _keyboard }.Concat(otherDevices).Append(_ticks).ToList(), _programs);
             form.Show();
-            TestHelper.Pump(50);
+            WaitForTick();
             return form;
         }
 
-        private static void PressKey(Keys key)
+        private void WaitForTick()
         {
-            NativeMethods.keybd_event((byte)key, 0, 0, UIntPtr.Zero);
-            NativeMethods.keybd_event((byte)key, 0, 2, UIntPtr.Zero);
-            TestHelper.Pump(150);
+            int polls = _ticks.Polls;
+            WaitUntil(() => _ticks.Polls > polls);
+        }
+
+        private static void WaitUntil(Func<bool> condition)
+        {
+            DateTime end = DateTime.Now.AddSeconds(10);
+            while (!condition() && DateTime.Now < end)
+                TestHelper.Pump(5);
+        }
+
+        private void PressKey(params Keys[] keys)
+        {
+            foreach (Keys key in keys)
+                NativeMethods.keybd_event((byte)key, 0, 0, UIntPtr.Zero);
+            foreach (Keys key in keys)
+                NativeMethods.keybd_event((byte)key, 0, 2, UIntPtr.Zero);
+            WaitForTick();
         }
 
         private static Button BindButton(ProgramControl row) => TestHelper.FindAll<Button>(row)[1];
@@ -69,10 +91,13 @@ namespace Vasparittya.Tests
         private static void Click(Button button) =>
             typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(button, new object[] { EventArgs.Empty });
 
-        private static void SaveRows(string rows, bool bigRedButtonMode = false)
+        private static void SaveRows(string rows, bool bigRedButtonMode = false, string otherSettings = "")
         {
-            File.WriteAllText(SettingsFile, $"<settings><big_red_button_mode enabled='{bigRedButtonMode.ToString().ToLower()}'/><active_programs>{rows}</active_programs></settings>");
+            File.WriteAllText(SettingsFile, $"<settings>{otherSettings}<big_red_button_mode enabled='{bigRedButtonMode.ToString().ToLower()}'/><active_programs>{rows}</active_programs></settings>");
         }
+
+        private static ToolStripMenuItem LedEnabledItem(FormMain form) =>
+            (ToolStripMenuItem)((ToolStripMenuItem)TestHelper.FindAll<MenuStrip>(form).Single().Items[0]).DropDownItems[0];
 
         [Fact]
         public void StartShowsTheMenusTheVolumeBarAndOneEmptyRow()
@@ -112,7 +137,7 @@ namespace Vasparittya.Tests
         public void BindingTakesTheNextKeyAndTheLeftMouseButtonKeepsTheOldBinding()
         {
             SaveRows("<program folder='Beep'/>");
-            var mouse = new ScriptedMouse();
+            var mouse = new ScriptedDevice(DeviceType.DirectInputMouse);
             using (FormMain form = Start(mouse))
             {
                 ProgramControl row = TestHelper.FindAll<ProgramControl>(form).Single(x => BindButton(x).Enabled);
@@ -123,7 +148,7 @@ namespace Vasparittya.Tests
 
                 Click(BindButton(row));
                 mouse.Events.Add(new ButtonEventDetails(mouse, 0, true));
-                TestHelper.Pump(150);
+                WaitForTick();
                 Assert.Equal("Keyboard: B", BindButton(row).Text);
             }
         }
@@ -164,18 +189,163 @@ namespace Vasparittya.Tests
                 Assert.Contains(TestHelper.FindAll<ProgramControl>(form), x => BindButton(x).Text == "Big red button: single press");
         }
 
-        private class ScriptedMouse : InputDevice
+        [Fact]
+        public void ChoosingALibraryFillsTheRowAndAddsAnEmptyRowBelow()
         {
-            public ScriptedMouse() : base(0)
+            using (FormMain form = Start())
             {
+                ProgramControl row = TestHelper.FindAll<ProgramControl>(form).Single();
+                Button programButton = TestHelper.FindAll<Button>(row)[0];
+                Click(programButton);
+                var menu = (ContextMenuStrip)typeof(ProgramControl).GetField("_programMenu", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(row);
+                menu.Items.Cast<ToolStripItem>().Single(x => x.Text == "Rain").PerformClick();
+
+                Assert.Equal("Rain", programButton.Text);
+                Assert.True(BindButton(row).Enabled);
+                ProgramControl newRow = TestHelper.FindAll<ProgramControl>(form).Single(x => x != row);
+                Assert.Equal("2.", TestHelper.FindAll<Label>(newRow).Single().Text);
+                Assert.Equal("Choose a library...", TestHelper.FindAll<Button>(newRow)[0].Text);
+            }
+        }
+
+        [Fact]
+        public void MovingTheVolumeBarSetsTheEngineVolumeAndTheLabelAndIsSaved()
+        {
+            var soundEngine = new ISoundEngine();
+            using (FormMain form = Start(soundEngine))
+            {
+                TrackBar bar = TestHelper.FindAll<TrackBar>(form).Single();
+                bar.Value = 50;
+                typeof(TrackBar).GetMethod("OnScroll", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(bar, new object[] { EventArgs.Empty });
+
+                Assert.Equal((float)SoundMath.LinearToLogarithmic(0.5), soundEngine.SoundVolume);
+                Assert.Contains(TestHelper.FindAll<Label>(form), x => x.Text == "Volume\n50%");
+                form.Close();
+            }
+            Assert.Equal("50", XElement.Load(SettingsFile).Element("volume").Value);
+        }
+
+        [Fact]
+        public void SettingsAreRestoredWithinTheirLimitsAtTheStart()
+        {
+            SaveRows("", otherSettings: "<volume>1</volume><window_size width='1000' height='200'/><led_control enabled='false' timeout='5'/>");
+            var soundEngine = new ISoundEngine();
+            using (FormMain form = Start(soundEngine))
+            {
+                Assert.Equal(new Size(800, 300), form.ClientSize);
+                Assert.Equal(5, TestHelper.FindAll<TrackBar>(form).Single().Value);
+                Assert.Equal((float)SoundMath.LinearToLogarithmic(0.05), soundEngine.SoundVolume);
+                Assert.False(LedEnabledItem(form).Checked);
+                Assert.Equal("Timeout: 10 ms", ((ToolStripMenuItem)TestHelper.FindAll<MenuStrip>(form).Single().Items[0]).DropDownItems[1].Text);
+            }
+        }
+
+        [Fact]
+        public void LedControlSwitchedOffInItsMenuLightsNothingAndIsSaved()
+        {
+            KeyboardLedHandler.SetState(KeyboardLedHandler.LEDType.ScrollLock, false);
+            SaveRows("<program folder='Beep' device='WindowsHookKeyboard' index='0' button='65'/>");
+            using (var output = new TestHelper.ConsoleCapture())
+            using (FormMain form = Start())
+            {
+                PressKey(Keys.A);
+                Assert.Equal(1, output.Count("keyboard LED: ScrollLock on"));
+                WaitUntil(() => output.Count("keyboard LED: ScrollLock off") == 1);
+
+                LedEnabledItem(form).PerformClick();
+                PressKey(Keys.A);
+                Assert.Equal(2, output.Count("irrKlang: start"));
+                Assert.Equal(1, output.Count("keyboard LED: ScrollLock on"));
+                form.Close();
+            }
+            Assert.Equal("false", XElement.Load(SettingsFile).Element("led_control").Attribute("enabled").Value);
+        }
+
+        [Fact]
+        public void ScrollLockIsLeftToTheLedControlWhileItIsOnAndAltGrBindsRightAlt()
+        {
+            KeyboardLedHandler.SetState(KeyboardLedHandler.LEDType.ScrollLock, false);
+            SaveRows("<program folder='Beep' device='WindowsHookKeyboard' index='0' button='145'/><program folder='Rain'/>");
+            using (var output = new TestHelper.ConsoleCapture())
+            using (FormMain form = Start())
+            {
+                PressKey(Keys.Scroll);
+                Assert.Equal(0, output.Count("irrKlang: start"));
+                ProgramControl row = TestHelper.FindAll<ProgramControl>(form).Single(x => BindButton(x).Text == "Not bound" && BindButton(x).Enabled);
+                Click(BindButton(row));
+                PressKey(Keys.Scroll);
+                PressKey(Keys.LControlKey, Keys.RMenu);
+                Assert.Equal("Keyboard: Right Alt (AltGr)", BindButton(row).Text);
+
+                LedEnabledItem(form).PerformClick();
+                WaitForTick();
+                Click(BindButton(row));
+                PressKey(Keys.Scroll);
+                Assert.Equal("Keyboard: Scroll Lock", BindButton(row).Text);
+            }
+        }
+
+        [Fact]
+        public void JoystickAndXboxButtonsBindRowsAndPlayThem()
+        {
+            string joysticks = TestHelper.NewFolder(), xboxControllers = TestHelper.NewFolder();
+            string joystickFile = Path.Combine(joysticks, "pad"), xboxFile = Path.Combine(xboxControllers, "0");
+            File.WriteAllText(joystickFile, "");
+            File.WriteAllText(xboxFile, "");
+            Environment.SetEnvironmentVariable("DIRECTINPUT_JOYSTICKS", joysticks);
+            Environment.SetEnvironmentVariable("XINPUT_CONTROLLERS", xboxControllers);
+            try
+            {
+                // The controllers as Program lists them.
+                var directInput = new DirectInput();
+                var devices = directInput.GetDevices(DeviceClass.GameControl, DeviceEnumerationFlags.AttachedOnly)
+                    .Select((device, index) => (InputDevice)new DirectInputJoystick(directInput, device.InstanceGuid, index))
+                    .Concat(Enumerable.Range(0, 4).Select(index => new XInputController(index))).ToArray();
+                SaveRows("<program folder='Beep'/><program folder='Beep'/>");
+                using (var output = new TestHelper.ConsoleCapture())
+                using (FormMain form = Start(devices))
+                {
+                    List<ProgramControl> rows = TestHelper.FindAll<ProgramControl>(form).Where(x => BindButton(x).Enabled).ToList();
+                    foreach (var (row, file, state, name) in new[] { (rows[0], joystickFile, "3", "Joystick #1: Button 4"), (rows[1], xboxFile, "1000", "Xbox #1: A") })
+                    {
+                        Click(BindButton(row));
+                        File.WriteAllText(file, state);
+                        WaitForTick();
+                        Assert.Equal(name, BindButton(row).Text);
+                        File.WriteAllText(file, "");
+                        WaitForTick();
+                    }
+
+                    File.WriteAllText(joystickFile, "3");
+                    WaitForTick();
+                    File.WriteAllText(xboxFile, "1000");
+                    WaitForTick();
+                    Assert.Equal(2, output.Count("irrKlang: start"));
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("DIRECTINPUT_JOYSTICKS", null);
+                Environment.SetEnvironmentVariable("XINPUT_CONTROLLERS", null);
+            }
+        }
+
+        private class ScriptedDevice : InputDevice
+        {
+            public ScriptedDevice(DeviceType deviceType) : base(0)
+            {
+                DeviceType = deviceType;
             }
 
             public List<ButtonEventDetails> Events { get; } = new List<ButtonEventDetails>();
 
-            public override DeviceType DeviceType => DeviceType.DirectInputMouse;
+            public int Polls { get; private set; }
+
+            public override DeviceType DeviceType { get; }
 
             public override IEnumerable<ButtonEventDetails> Update()
             {
+                Polls++;
                 var events = Events.ToList();
                 Events.Clear();
                 return events;

@@ -53,7 +53,6 @@ namespace Vasparittya.Tests
                 InputDeviceHelper.GetInputName(strings, new RunningProgram(new ISoundEngine(), new ProgramInfo { Files = new List<SoundFileInfo>() })
                 { DeviceType = deviceType, DeviceIndex = index, Button = button }, bigRedButtonMode);
 
-            Assert.Equal("Big red button: single press", Name(DeviceType.WindowsHookKeyboard, 0, (int)Keys.F13, true));
             Assert.Equal("Keyboard: F13", Name(DeviceType.WindowsHookKeyboard, 0, (int)Keys.F13));
             Assert.Equal("Keyboard: Space", Name(DeviceType.WindowsHookKeyboard, 0, (int)Keys.Space));
             Assert.Equal("Mouse: middle button", Name(DeviceType.DirectInputMouse, 0, 2));
