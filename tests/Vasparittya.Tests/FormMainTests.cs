@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using IrrKlang;
-using SharpDX.DirectInput;
 using TorroLor.Common;
 using Vasparittya.Forms;
 using Vasparittya.Helpers;
@@ -64,14 +63,7 @@ namespace Vasparittya.Tests
         private void WaitForTick()
         {
             int polls = _ticks.Polls;
-            WaitUntil(() => _ticks.Polls > polls);
-        }
-
-        private static void WaitUntil(Func<bool> condition)
-        {
-            DateTime end = DateTime.Now.AddSeconds(10);
-            while (!condition() && DateTime.Now < end)
-                TestHelper.Pump(5);
+            TestHelper.PumpUntil(() => _ticks.Polls > polls);
         }
 
         private void PressKey(params Keys[] keys)
@@ -250,7 +242,7 @@ namespace Vasparittya.Tests
             {
                 PressKey(Keys.A);
                 Assert.Equal(1, output.Count("keyboard LED: ScrollLock on"));
-                WaitUntil(() => output.Count("keyboard LED: ScrollLock off") == 1);
+                TestHelper.PumpUntil(() => output.Count("keyboard LED: ScrollLock off") == 1);
 
                 LedEnabledItem(form).PerformClick();
                 PressKey(Keys.A);
@@ -294,16 +286,12 @@ namespace Vasparittya.Tests
             File.WriteAllText(xboxFile, "");
             Environment.SetEnvironmentVariable("DIRECTINPUT_JOYSTICKS", joysticks);
             Environment.SetEnvironmentVariable("XINPUT_CONTROLLERS", xboxControllers);
+            List<InputDevice> devices = Program.CreateInputDevices();
             try
             {
-                // The controllers as Program lists them.
-                var directInput = new DirectInput();
-                var devices = directInput.GetDevices(DeviceClass.GameControl, DeviceEnumerationFlags.AttachedOnly)
-                    .Select((device, index) => (InputDevice)new DirectInputJoystick(directInput, device.InstanceGuid, index))
-                    .Concat(Enumerable.Range(0, 4).Select(index => new XInputController(index))).ToArray();
                 SaveRows("<program folder='Beep'/><program folder='Beep'/>");
                 using (var output = new TestHelper.ConsoleCapture())
-                using (FormMain form = Start(devices))
+                using (FormMain form = Start(devices.ToArray()))
                 {
                     List<ProgramControl> rows = TestHelper.FindAll<ProgramControl>(form).Where(x => BindButton(x).Enabled).ToList();
                     foreach (var (row, file, state, name) in new[] { (rows[0], joystickFile, "3", "Joystick #1: Button 4"), (rows[1], xboxFile, "1000", "Xbox #1: A") })
@@ -325,6 +313,8 @@ namespace Vasparittya.Tests
             }
             finally
             {
+                foreach (IDisposable device in devices.OfType<IDisposable>())
+                    device.Dispose();
                 Environment.SetEnvironmentVariable("DIRECTINPUT_JOYSTICKS", null);
                 Environment.SetEnvironmentVariable("XINPUT_CONTROLLERS", null);
             }

@@ -58,12 +58,12 @@ namespace Vasparittya.Tests
         }
 
         /// <summary>
-        /// Runs the message loop for the given time, so timers tick.
+        /// Runs the message loop, so timers tick, until the condition holds or 10 seconds have passed.
         /// </summary>
-        public static void Pump(int milliseconds)
+        public static void PumpUntil(Func<bool> condition)
         {
-            DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
-            while (DateTime.Now < end)
+            DateTime end = DateTime.Now.AddSeconds(10);
+            while (!condition() && DateTime.Now < end)
             {
                 Application.DoEvents();
                 Thread.Sleep(5);
