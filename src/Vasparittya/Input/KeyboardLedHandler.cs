@@ -10,11 +10,12 @@ namespace Vasparittya.Input
     /// </summary>
     public class KeyboardLedHandler
     {
+        /// <summary>
+        /// Each light by the virtual-key code of its lock key.
+        /// </summary>
         public enum LEDType
         {
-            NumLock,
-            CapsLock,
-            ScrollLock
+            ScrollLock = (int)Keys.Scroll
         }
 
         private const uint KEYEVENTF_EXTENDEDKEY = 0x0001;
@@ -70,11 +71,10 @@ namespace Vasparittya.Input
         /// </summary>
         public static void SetState(LEDType type, bool on)
         {
-            Keys key = type == LEDType.NumLock ? Keys.NumLock : type == LEDType.CapsLock ? Keys.CapsLock : Keys.Scroll;
-            if (((NativeMethods.GetKeyState((int)key) & 1) != 0) == on)
+            if (((NativeMethods.GetKeyState((int)type) & 1) != 0) == on)
                 return;
-            NativeMethods.keybd_event((byte)key, 0, KEYEVENTF_EXTENDEDKEY, UIntPtr.Zero);
-            NativeMethods.keybd_event((byte)key, 0, KEYEVENTF_EXTENDEDKEY | KEYEVENTF_KEYUP, UIntPtr.Zero);
+            NativeMethods.keybd_event((byte)type, 0, KEYEVENTF_EXTENDEDKEY, UIntPtr.Zero);
+            NativeMethods.keybd_event((byte)type, 0, KEYEVENTF_EXTENDEDKEY | KEYEVENTF_KEYUP, UIntPtr.Zero);
         }
     }
 }
