@@ -88,8 +88,9 @@ namespace Vasparittya.Tests
             File.WriteAllText(SettingsFile, $"<settings>{otherSettings}<big_red_button_mode enabled='{bigRedButtonMode.ToString().ToLower()}'/><active_programs>{rows}</active_programs></settings>");
         }
 
-        private static ToolStripMenuItem LedEnabledItem(FormMain form) =>
-            (ToolStripMenuItem)((ToolStripMenuItem)TestHelper.FindAll<MenuStrip>(form).Single().Items[0]).DropDownItems[0];
+        private static ToolStripMenuItem LedMenu(FormMain form) => (ToolStripMenuItem)TestHelper.FindAll<MenuStrip>(form).Single().Items[0];
+
+        private static ToolStripMenuItem LedEnabledItem(FormMain form) => (ToolStripMenuItem)LedMenu(form).DropDownItems[0];
 
         [Fact]
         public void StartShowsTheMenusTheVolumeBarAndOneEmptyRow()
@@ -167,7 +168,7 @@ namespace Vasparittya.Tests
             using (var form = new FormMain(new ISoundEngine(), _manager, new[] { _keyboard }, _programs))
             {
                 _manager.ChangeLanguage("hu");
-                Assert.Equal("LED-vezérlés", TestHelper.FindAll<MenuStrip>(form).Single().Items[0].Text);
+                Assert.Equal("LED-vezérlés", LedMenu(form).Text);
                 Assert.Equal("Nincs hozzárendelve", BindButton(TestHelper.FindAll<ProgramControl>(form).Single()).Text);
             }
             Assert.Equal("hu", new GenericManager("en", "hu").Strings.LanguageCode);
@@ -228,7 +229,7 @@ namespace Vasparittya.Tests
                 Assert.Equal(5, TestHelper.FindAll<TrackBar>(form).Single().Value);
                 Assert.Equal((float)SoundMath.LinearToLogarithmic(0.05), soundEngine.SoundVolume);
                 Assert.False(LedEnabledItem(form).Checked);
-                Assert.Equal("Timeout: 10 ms", ((ToolStripMenuItem)TestHelper.FindAll<MenuStrip>(form).Single().Items[0]).DropDownItems[1].Text);
+                Assert.Equal("Timeout: 10 ms", LedMenu(form).DropDownItems[1].Text);
             }
         }
 

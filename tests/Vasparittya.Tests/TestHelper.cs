@@ -46,7 +46,7 @@ namespace Vasparittya.Tests
         /// <summary>
         /// Makes a library folder with the given program.xml and WAV files.
         /// </summary>
-        public static string AddLibrary(string root, string name, string programXml, double seconds, params string[] wavFiles)
+        public static void AddLibrary(string root, string name, string programXml, double seconds, params string[] wavFiles)
         {
             string folder = Path.Combine(root, name);
             Directory.CreateDirectory(folder);
@@ -54,7 +54,6 @@ namespace Vasparittya.Tests
                 File.WriteAllText(Path.Combine(folder, "program.xml"), programXml);
             foreach (string wav in wavFiles)
                 WriteWav(Path.Combine(folder, wav), seconds);
-            return folder;
         }
 
         /// <summary>
