@@ -13,6 +13,7 @@ using Vasparittya.Helpers;
 using Vasparittya.Input;
 using Vasparittya.Input.Devices;
 using Vasparittya.Models;
+using Vasparittya.Properties;
 using Vasparittya.UserControls;
 using Vasparittya.Utils;
 using Xunit;
@@ -54,7 +55,7 @@ namespace Vasparittya.Tests
 
         private FormMain Start(ISoundEngine soundEngine, params InputDevice[] otherDevices)
         {
-            var form = new FormMain(soundEngine, new GenericManager("en", "hu"), new InputDevice[] { _keyboard }.Concat(otherDevices).Append(_ticks).ToList(), _programs);
+            var form = new FormMain(soundEngine, new GenericManager("en", "hu") { AppIcon = Resources.Vasparittya_icon830_b }, new InputDevice[] { _keyboard }.Concat(otherDevices).Append(_ticks).ToList(), _programs);
             form.Show();
             WaitForTick();
             return form;
@@ -318,6 +319,56 @@ namespace Vasparittya.Tests
                     device.Dispose();
                 Environment.SetEnvironmentVariable("DIRECTINPUT_JOYSTICKS", null);
                 Environment.SetEnvironmentVariable("XINPUT_CONTROLLERS", null);
+            }
+        }
+
+        [Fact]
+        public void OpenManualWritesEachLanguagesManualBesideTheProgram()
+        {
+            foreach (string language in new[] { "en", "hu" })
+            {
+                _manager.ChangeLanguage(language);
+                string fileName = Path.Combine(Application.StartupPath, _manager.Strings["gOpenManualFileName"]);
+                File.Delete(fileName);
+                try
+                {
+                    Assert.True(ResourceHelper.ExtractToFile("Vasparittya.Resources.manual_" + _manager.Strings.LanguageCode.ToLower() + ".html", fileName));
+                    Assert.Contains($"<html lang=\"{language}\">", File.ReadAllText(fileName));
+                }
+                finally
+                {
+                    File.Delete(fileName);
+                }
+            }
+        }
+
+        [Fact]
+        public void AboutShowsTheTitleTheVersionTheIconAndTheLogoAndLanguageHasItsIcon()
+        {
+            using (FormMain form = Start())
+            {
+                MenuStrip menu = TestHelper.FindAll<MenuStrip>(form).Single();
+                Assert.Equal(new Size(24, 24), menu.Items[3].Image.Size);
+
+                List<string> texts = null;
+                List<Image> images = null;
+                var timer = new Timer { Interval = 1 };
+                // Runs inside the modal dialog's message loop.
+                timer.Tick += (sender, e) =>
+                {
+                    timer.Stop();
+                    Form about = Application.OpenForms.Cast<Form>().Last();
+                    texts = TestHelper.FindAll<Label>(about).Select(x => x.Text).ToList();
+                    images = TestHelper.FindAll<PictureBox>(about).Select(x => x.Image).ToList();
+                    TestHelper.FindAll<Button>(about).Single().PerformClick();
+                };
+                timer.Start();
+                menu.Items[2].PerformClick();
+
+                Assert.Contains("Vasparittya", texts);
+                Assert.Contains("Version 1.3.1.0", texts);
+                Assert.Equal(new[] { new Size(48, 48), new Size(48, 48) }, images.Select(x => x.Size));
+                Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), x => x.Text == "About");
             }
         }
 
