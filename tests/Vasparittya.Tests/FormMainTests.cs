@@ -41,6 +41,7 @@ namespace Vasparittya.Tests
             string folder = TestHelper.NewFolder();
             TestHelper.AddLibrary(folder, "Beep", "<program/>", 1, "a.wav");
             TestHelper.AddLibrary(folder, "Rain", "<program continuous='true' analog='false'/>", 1, "a.wav");
+            TestHelper.AddLibrary(folder, "Hum", "<program continuous='true'/>", 1, "a.wav");
             _programs = ProgramHelper.LoadLibraries(_manager.Strings, folder);
         }
 
@@ -235,21 +236,34 @@ namespace Vasparittya.Tests
         }
 
         [Fact]
-        public void LedControlSwitchedOffInItsMenuLightsNothingAndIsSaved()
+        public void LedControlSwitchedOffInItsMenuLightsNothingReleasesScrollLockAndIsSaved()
         {
             KeyboardLedHandler.SetState(KeyboardLedHandler.LEDType.ScrollLock, false);
-            SaveRows("<program folder='Beep' device='WindowsHookKeyboard' index='0' button='65'/>");
+            SaveRows("<program folder='Beep' device='WindowsHookKeyboard' index='0' button='65'/><program folder='Hum' device='WindowsHookKeyboard' index='0' button='145'/>");
             using (var output = new TestHelper.ConsoleCapture())
             using (FormMain form = Start())
             {
                 PressKey(Keys.A);
                 Assert.Equal(1, output.Count("keyboard LED: ScrollLock on"));
                 TestHelper.PumpUntil(() => output.Count("keyboard LED: ScrollLock off") == 1);
+                WaitForTick();
 
                 LedEnabledItem(form).PerformClick();
                 PressKey(Keys.A);
                 Assert.Equal(2, output.Count("irrKlang: start"));
                 Assert.Equal(1, output.Count("keyboard LED: ScrollLock on"));
+
+                // Scroll Lock, tapped and then held, plays the row bound to it; switching the
+                // control on and off again releases it.
+                PressKey(Keys.Scroll);
+                Assert.Equal(1, output.Count("irrKlang: pause"));
+                NativeMethods.keybd_event((byte)Keys.Scroll, 0, 0, UIntPtr.Zero);
+                WaitForTick();
+                LedEnabledItem(form).PerformClick();
+                LedEnabledItem(form).PerformClick();
+                WaitForTick();
+                Assert.Equal(2, output.Count("irrKlang: pause"));
+                NativeMethods.keybd_event((byte)Keys.Scroll, 0, 2, UIntPtr.Zero);
                 form.Close();
             }
             Assert.Equal("false", XElement.Load(SettingsFile).Element("led_control").Attribute("enabled").Value);

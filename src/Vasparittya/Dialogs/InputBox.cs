@@ -34,7 +34,9 @@ namespace Vasparittya.Dialogs
             };
 
             // Determine height of the label
-            var labelHeight = (int)label.CreateGraphics().MeasureString(text, label.Font, 326).Height;
+            int labelHeight;
+            using (var graphics = label.CreateGraphics())
+                labelHeight = (int)graphics.MeasureString(text, label.Font, 326).Height;
 
             // Create text box
             int top = label.Top + labelHeight + 12;
@@ -96,7 +98,7 @@ namespace Vasparittya.Dialogs
             // Layout is done before showing, so the AutoSize label is sized when the form appears.
             form.PerformLayout();
 
-            // The form is never disposed here; its text box is still read after it closes.
+            // The form is disposed only after its text box is read.
             var dialogResult = form.ShowDialog(owner);
             // Only ever re-sets TopMost to true, and only if it was true before, restoring it
             // after the modal dialog.
@@ -108,10 +110,12 @@ namespace Vasparittya.Dialogs
                 // Surrounding whitespace is removed, so input of only spaces gives an empty string
                 // that still counts as OK.
                 result = textBox.Text.Trim();
+                form.Dispose();
                 return true;
             }
             // Cancel or closing always yields an empty result, never the default text.
             result = "";
+            form.Dispose();
             return false;
         }
     }

@@ -256,13 +256,13 @@ namespace Vasparittya.Forms
                 //to avoid "Scroll Lock" button problem
                 //remove "Scroll Lock" button presses from buttonEvents, that come from the "Windows Hook" device
                 buttonEvents.RemoveAll(x => x.Device.DeviceType == DeviceType.WindowsHookKeyboard && x.Button == 145);
+            }
 
-                if (_issueScrollLockRelease)
-                {
-                    _issueScrollLockRelease = false;
-                    InputDevice device = _inputDevices.First(x => x.DeviceType == DeviceType.WindowsHookKeyboard);
-                    buttonEvents.Add(new ButtonEventDetails(device, 145, false)); //Scroll Lock off
-                }
+            if (_issueScrollLockRelease)
+            {
+                _issueScrollLockRelease = false;
+                InputDevice device = _inputDevices.First(x => x.DeviceType == DeviceType.WindowsHookKeyboard);
+                buttonEvents.Add(new ButtonEventDetails(device, 145, false)); //Scroll Lock off
             }
 
             // While a row is binding, no row plays or ramps volume. That tick's events go only to
@@ -275,7 +275,7 @@ namespace Vasparittya.Forms
                     if (bindingEvent.Device.DeviceType == DeviceType.WindowsHookKeyboard && bindingEvent.Button == 162)
                     {
                         //if "left control" is followed by "right alt" (AltGr), bind "right alt" instead
-                        ButtonEventDetails event2 = buttonEvents.Skip(1).FirstOrDefault(x => x.Pressed);
+                        ButtonEventDetails event2 = buttonEvents.Skip(buttonEvents.IndexOf(bindingEvent) + 1).FirstOrDefault(x => x.Pressed);
                         // AltGr is swapped in only when right alt arrives in the same tick as left
                         // control. If it comes a tick later, left control stays bound.
                         if (event2 != null && event2.Device.DeviceType == DeviceType.WindowsHookKeyboard && event2.Button == 165)

@@ -73,6 +73,10 @@ namespace Vasparittya.Helpers
                 {
                     return false;
                 }
+                finally
+                {
+                    stream.Dispose();
+                }
             }
             return true;
         }
