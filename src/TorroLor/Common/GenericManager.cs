@@ -387,8 +387,6 @@ namespace TorroLor.Common
                         MessageBox.Show(
                             "Failed to load language \"" + languageCode + "\": " + ex.Message, "Resource warning",
                             MessageBoxButtons.OK, MessageBoxIcon.Warning);
-
-                        return false;
                     }
                 }
             }

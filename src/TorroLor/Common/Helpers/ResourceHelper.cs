@@ -16,12 +16,11 @@ namespace TorroLor.Common.Helpers
         /// </summary>
         public static Bitmap GetBitmap(string name)
         {
-            using (var stream = GetResourceStream("TorroLor.Common.Resources." + name))
+            // The stream stays open for the bitmap's lifetime, as GDI+ reads from it later.
+            var stream = GetResourceStream("TorroLor.Common.Resources." + name);
+            if (stream != null)
             {
-                if (stream != null)
-                {
-                    return new Bitmap(stream);
-                }
+                return new Bitmap(stream);
             }
 
             return null;

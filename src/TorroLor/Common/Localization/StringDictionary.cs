@@ -40,7 +40,11 @@ namespace TorroLor.Common.Localization
                 throw new Exception("Resource not found.");
             }
 
-            var doc = XDocument.Load(resource);
+            XDocument doc;
+            using (resource)
+            {
+                doc = XDocument.Load(resource);
+            }
 
             DisplayName = doc.Root.Attribute("name").Value;
             LanguageCode = languageCode;
