@@ -14,8 +14,7 @@ namespace ToolSet.ColorPicker.TorroLor.Common.Helpers
         /// </summary>
         public static T DownloadJsonModel<T>(string url) where T : class
         {
-            var webClient = new WebClient();
-
+            using (var webClient = new WebClient())
             using (var stream = webClient.OpenRead(url))
             {
                 var serializer = new DataContractJsonSerializer(typeof(T));
