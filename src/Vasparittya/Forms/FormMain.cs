@@ -210,8 +210,8 @@ namespace Vasparittya.Forms
 
             // Indices are renumbered from 1 in list order to close the gap.
             int index = 1;
-            foreach (ProgramControl programControl2 in _programControlList)
-                programControl2.UpdateIndex(index++);
+            foreach (ProgramControl remainingControl in _programControlList)
+                remainingControl.UpdateIndex(index++);
         }
 
         private void StartBindingProgramControl(object sender, EventArgs e)
@@ -225,11 +225,11 @@ namespace Vasparittya.Forms
             SetProgramControlsEnabled(false, sender);
         }
 
-        private void SetProgramControlsEnabled(bool enabled, object exception)
+        private void SetProgramControlsEnabled(bool enabled, object excludedControl)
         {
             foreach (ProgramControl programControl in _programControlList)
             {
-                if (programControl != exception)
+                if (programControl != excludedControl)
                     programControl.IsEnabled = enabled;
             }
         }
@@ -255,14 +255,14 @@ namespace Vasparittya.Forms
             {
                 //to avoid "Scroll Lock" button problem
                 //remove "Scroll Lock" button presses from buttonEvents, that come from the "Windows Hook" device
-                buttonEvents.RemoveAll(x => x.Device.DeviceType == DeviceType.WindowsHookKeyboard && x.Button == 145);
+                buttonEvents.RemoveAll(x => x.Device.DeviceType == DeviceType.WindowsHookKeyboard && x.Button == (int)Keys.Scroll);
             }
 
             if (_issueScrollLockRelease)
             {
                 _issueScrollLockRelease = false;
                 InputDevice device = _inputDevices.First(x => x.DeviceType == DeviceType.WindowsHookKeyboard);
-                buttonEvents.Add(new ButtonEventDetails(device, 145, false)); //Scroll Lock off
+                buttonEvents.Add(new ButtonEventDetails(device, (int)Keys.Scroll, false)); //Scroll Lock off
             }
 
             // While a row is binding, no row plays or ramps volume. That tick's events go only to
@@ -272,14 +272,14 @@ namespace Vasparittya.Forms
                 ButtonEventDetails bindingEvent = buttonEvents.FirstOrDefault(x => x.Pressed);
                 if (bindingEvent != null)
                 {
-                    if (bindingEvent.Device.DeviceType == DeviceType.WindowsHookKeyboard && bindingEvent.Button == 162)
+                    if (bindingEvent.Device.DeviceType == DeviceType.WindowsHookKeyboard && bindingEvent.Button == (int)Keys.LControlKey)
                     {
                         //if "left control" is followed by "right alt" (AltGr), bind "right alt" instead
-                        ButtonEventDetails event2 = buttonEvents.Skip(buttonEvents.IndexOf(bindingEvent) + 1).FirstOrDefault(x => x.Pressed);
+                        ButtonEventDetails nextPressEvent = buttonEvents.Skip(buttonEvents.IndexOf(bindingEvent) + 1).FirstOrDefault(x => x.Pressed);
                         // AltGr is swapped in only when right alt arrives in the same tick as left
                         // control. If it comes a tick later, left control stays bound.
-                        if (event2 != null && event2.Device.DeviceType == DeviceType.WindowsHookKeyboard && event2.Button == 165)
-                            bindingEvent = event2;
+                        if (nextPressEvent != null && nextPressEvent.Device.DeviceType == DeviceType.WindowsHookKeyboard && nextPressEvent.Button == (int)Keys.RMenu)
+                            bindingEvent = nextPressEvent;
                     }
                     // Binding mode ends only after the other rows are re-enabled and the row is
                     // cleared, so the next tick routes events to rows again.
@@ -306,8 +306,7 @@ namespace Vasparittya.Forms
 
         private void SetMasterVolume(int volume)
         {
-            float volume2 = (float)SoundMath.LinearToLogarithmic(volume / 100.0);
-            _soundEngine.SoundVolume = volume2;
+            _soundEngine.SoundVolume = (float)SoundMath.LinearToLogarithmic(volume / 100.0);
             lblVolume.Text = $"{_manager.Strings["gVolume"]}\n{volume}%";
         }
 
