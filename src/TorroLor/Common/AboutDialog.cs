@@ -1,10 +1,12 @@
 using System;
+using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using ToolSet.ColorPicker.TorroLor.Common.Enums;
 using TorroLor.Common.Helpers;
+using TorroLor.Common.Models;
 
 namespace TorroLor.Common
 {
@@ -118,13 +120,13 @@ namespace TorroLor.Common
             aboutsWindow.Dispose();
         }
 
-        private static TorroLor.Common.Models.ApiContent TryGetContentInfo(GenericManager manager)
+        private static ApiContent TryGetContentInfo(GenericManager manager)
         {
             try
             {
                 return manager.GetContentInfo();
             }
-            catch (TorroLor.Common.ContentApiFormatException ex)
+            catch (ContentApiFormatException ex)
             {
                 MessageBox.Show(
                     manager.Strings.Get("mgrAboutConnectionError", ex.Message), manager.Strings["mgrAboutNewVersion"],
@@ -142,7 +144,7 @@ namespace TorroLor.Common
 
         private static void ButtonClick_NewVersion(GenericManager manager)
         {
-            TorroLor.Common.Models.ApiContent contentInfo = TryGetContentInfo(manager);
+            ApiContent contentInfo = TryGetContentInfo(manager);
 
             if (contentInfo == null)
             {
@@ -172,25 +174,25 @@ namespace TorroLor.Common
                 MessageBoxButtons.YesNo,
                 MessageBoxIcon.Asterisk) == DialogResult.Yes)
             {
-                System.Diagnostics.Process.Start(GenericManager.Domain + contentInfo.PageLink);
+                Process.Start(GenericManager.Domain + contentInfo.PageLink);
             }
         }
 
         private static void ButtonClick_StorePage(GenericManager manager)
         {
-            TorroLor.Common.Models.ApiContent contentInfo = TryGetContentInfo(manager);
+            ApiContent contentInfo = TryGetContentInfo(manager);
 
             if (contentInfo == null)
             {
                 return;
             }
 
-            System.Diagnostics.Process.Start(GenericManager.Domain + contentInfo.PageLink);
+            Process.Start(GenericManager.Domain + contentInfo.PageLink);
         }
 
         private static void ButtonClick_VisitDeveloperSite()
         {
-            System.Diagnostics.Process.Start(GenericManager.Domain);
+            Process.Start(GenericManager.Domain);
         }
 
         private static void AddHorizontalLine(Control target, int y)

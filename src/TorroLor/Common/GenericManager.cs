@@ -309,7 +309,7 @@ namespace TorroLor.Common
             return item;
         }
 
-        private static String GetTargetCpuForJson(TargetCPU target)
+        private static string GetTargetCpuForJson(TargetCPU target)
         {
             if (target == TargetCPU.AnyCPU)
             {
